@@ -233,6 +233,8 @@ public class CmnMng : MonoBehaviour
         // OnReadyForRecording.
         RecSupportedFlag = false;
         FaceSupportedFlag = false;
+        Everyplay.ReadyForRecording += OnReadyForRecording;
+        Everyplay.FaceCamRecordingPermission += CheckForRecordingPermission;
     }
 
     public void OnReadyForRecording(bool enabled)
