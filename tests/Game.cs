@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 
 /// <summary>
@@ -16,6 +18,30 @@ public sealed class Game
 	public string Output = "";
 	public string Lang = "C.UTF-8";
 	public string Proxy = "";
+	Process server;
+
+	/// Starts the studio-server stand-in on a free port and has the player reach it through HTTP_PROXY;
+	/// edit changes its Property.json text.
+	public Game WithServer(string country = "JP", Func<string, string> edit = null)
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "stubs", "adserver.py"))) root = Path.GetDirectoryName(root);
+		string property = Path.Combine(Dir, "Property.json");
+		File.WriteAllText(property, (edit ?? (t => t))(File.ReadAllText(Path.Combine(root, "stubs", "adserver", "Property.json"))));
+		var psi = new ProcessStartInfo("python3") { RedirectStandardOutput = true, UseShellExecute = false };
+		psi.ArgumentList.Add(Path.Combine(root, "stubs", "adserver.py"));
+		psi.ArgumentList.Add(port.ToString());
+		psi.ArgumentList.Add(property);
+		psi.Environment["ADSERVER_COUNTRY"] = country;
+		server = Process.Start(psi);
+		server.StandardOutput.ReadLine();	// listening
+		Proxy = "http://127.0.0.1:" + port;
+		return this;
+	}
 
 	/// Saved data the player finds at launch, one key a line (key=type:value).
 	public Game Seed(params string[] prefs)
@@ -49,6 +75,7 @@ public sealed class Game
 		p.StandardInput.Close();
 		Output = p.StandardOutput.ReadToEnd();
 		if (!p.WaitForExit(180000)) p.Kill();
+		server?.Kill();
 		return Output;
 	}
 

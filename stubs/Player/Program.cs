@@ -70,7 +70,11 @@ public static class Program
 		foreach (var c in g.components)
 		{
 			if (c is SpriteRenderer r)
-				s.Append(" renderer=" + (r.enabled ? "on" : "off") + " sprite=" + (r.sprite ? r.sprite.name : "none") + " alpha=" + r.material.color.a.ToString("F2", CultureInfo.InvariantCulture));
+			{
+				Color32 rgb = r.color;
+				s.Append(" renderer=" + (r.enabled ? "on" : "off") + " sprite=" + (r.sprite ? r.sprite.name : "none") + " alpha=" + r.material.color.a.ToString("F2", CultureInfo.InvariantCulture)
+					+ " color=" + rgb.r.ToString("X2") + rgb.g.ToString("X2") + rgb.b.ToString("X2"));
+			}
 			if (c is Collider2D col) s.Append(" collider=" + (col.enabled ? "on" : "off"));
 			if (c is Text t) s.Append(" text=\"" + t.text.Replace("\n", "\\n") + "\"");
 			if (c is AudioSource a) s.Append(" sound=" + (a.isPlaying ? "playing" : "stopped") + " clip=" + (a.clip ? a.clip.name : "none") + " volume=" + a.volume.ToString("F2", CultureInfo.InvariantCulture));

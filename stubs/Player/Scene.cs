@@ -301,7 +301,7 @@ static class Scene
 		}
 		var colorUnlock = Menu("ColorUnlockBtn", chara.gameObject, chara, -0.375f, -2.4f, -3.5f);
 		colorUnlock.GetComponent<BoxCollider2D>().size = new Vector2(5.2f, 1.6f);
-		colorUnlock.InstObj = new[] { Box(Pic("ColorUnlockCover", chara.gameObject, -0.375f, -2.4f, -4, true, false), 5.2f, 1.6f) };
+		colorUnlock.InstObj = new[] { Box(Pic("ColorUnlockCover", colorUnlock.gameObject, -0.375f, -2.4f, -4, true, false), 5.2f, 1.6f) };
 		chara.UnlockBtn = colorUnlock.gameObject;
 		chara.UnlockText = Rend(Obj("UnlockText", colorUnlock.gameObject, -0.375f, -2.4f, -3.6f));
 		chara.UnlockTextSp = new[] { Sp("UnlockTextJp"), Sp("UnlockTextEn") };
