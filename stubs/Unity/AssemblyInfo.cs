@@ -1,2 +1,3 @@
-// The player (stubs/Player) drives the stand-in engine and reads its objects.
+// Part of the Unity stand-in: the player (stubs/Player), which stands in for the Unity player,
+// drives the engine's frame loop and reads its objects.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Player")]

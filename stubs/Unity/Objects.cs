@@ -35,7 +35,6 @@ namespace UnityEngine
 			copy.name = src.name + "(Clone)";
 			foreach (var (s, d) in pairs) CopyFields(s, d, map);
 			copy.transform.localPosition = src.transform.position;
-			copy.transform.localScale = src.transform.localScale;
 			Engine.Sync(copy);
 			return original is GameObject ? copy : (Object)map[original];
 		}
@@ -236,8 +235,6 @@ namespace UnityEngine
 			var m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
 			return StartCoroutine((IEnumerator)Engine.Invoke(this, m, value == null ? null : new[] { value }));
 		}
-
-		public void StopAllCoroutines() => Engine.StopRoutines(this);
 
 		public void Invoke(string methodName, float time) =>
 			Engine.invokes.Add((this, Engine.FindMethod(GetType(), methodName, 0), Time.time + time));
