@@ -1,7 +1,8 @@
 // Stand-in for the ADG ad SDK (AdGen): banner, rectangle and interstitial; each call prints what it
 // was asked, with the Android location ID (the build these scripts target).
 
-public static class ADGUnitySDK_BN
+// The banner and the rectangle: each closed type keeps its own settings.
+public class ADGUnitySDK_View<T>
 {
 	public static string AndroidLocationID;
 	public static string IOSLocationID;
@@ -13,61 +14,33 @@ public static class ADGUnitySDK_BN
 	public static string Horizontal;
 	public static string Vertical;
 
-	// As in the SDK, init creates the banner and shows it.
+	static string Kind => typeof(T) == typeof(ADGUnitySDK_BN) ? "ADG banner: " : "ADG rectangle: ";
+
+	// As in the SDK, init creates the view and shows it.
 	public static void initADG()
 	{
-		UnityEngine.Debug.Log("ADG banner: init " + AndroidLocationID + " (" + AdType + ", " + Horizontal + " " + Vertical + ")");
+		UnityEngine.Debug.Log(Kind + "init " + AndroidLocationID + " (" + AdType + ", " + Horizontal + " " + Vertical + ")");
 	}
 
 	public static void showADG()
 	{
-		UnityEngine.Debug.Log("ADG banner: show");
+		UnityEngine.Debug.Log(Kind + "show");
 	}
 
 	public static void hideADG()
 	{
-		UnityEngine.Debug.Log("ADG banner: hide");
+		UnityEngine.Debug.Log(Kind + "hide");
 	}
 
 	public static void finishADG()
 	{
-		UnityEngine.Debug.Log("ADG banner: finish");
+		UnityEngine.Debug.Log(Kind + "finish");
 	}
 }
 
-public static class ADGUnitySDK_RC
-{
-	public static string AndroidLocationID;
-	public static string IOSLocationID;
-	public static string AdType;
-	public static float Scale;
-	public static int Width;
-	public static int Height;
-	public static bool IsIOSEasyPosition;
-	public static string Horizontal;
-	public static string Vertical;
+public class ADGUnitySDK_BN : ADGUnitySDK_View<ADGUnitySDK_BN> { }
 
-	// As in the SDK, init creates the rectangle and shows it.
-	public static void initADG()
-	{
-		UnityEngine.Debug.Log("ADG rectangle: init " + AndroidLocationID + " (" + AdType + ", " + Horizontal + " " + Vertical + ")");
-	}
-
-	public static void showADG()
-	{
-		UnityEngine.Debug.Log("ADG rectangle: show");
-	}
-
-	public static void hideADG()
-	{
-		UnityEngine.Debug.Log("ADG rectangle: hide");
-	}
-
-	public static void finishADG()
-	{
-		UnityEngine.Debug.Log("ADG rectangle: finish");
-	}
-}
+public class ADGUnitySDK_RC : ADGUnitySDK_View<ADGUnitySDK_RC> { }
 
 public static class ADGUnitySDK_IS
 {
