@@ -2,7 +2,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Jobs 15 and 16: the ads with and without the studio server, and quitting with the back key.
+// Jobs 15 and 16: the ads with and without the studio server (none after NoAds: ShopTests), and
+// quitting with the back key.
 public class AdsTests
 {
 	static int Count(string text, string part) => text.Split(part).Length - 1;
@@ -32,19 +33,13 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void OfflineTheDefaultsShowADGAndChartboostAndNoAdsAfterNoAds()
+	public void OfflineTheDefaultsShowADGAndChartboost()
 	{
 		var g = new Game();
 		g.Run(Plays(1));
 		Assert.Contains("ADG banner: init", g.Output);
 		Assert.Contains("Chartboost: show interstitial Image", g.Output);
 		Assert.Contains("ADG rectangle: init", g.Output);
-		var paid = new Game().Seed("setNoAdsFlag=s:True");
-		paid.Run(Plays(1));
-		Assert.DoesNotContain("banner: init", paid.Output);
-		Assert.DoesNotContain("interstitial: show", paid.Output);
-		Assert.DoesNotContain("rectangle: init", paid.Output);
-		Assert.DoesNotContain("Chartboost: show", paid.Output);
 	}
 
 	[Fact]

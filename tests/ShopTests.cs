@@ -25,7 +25,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void APaidAnswerGrantsStonesNoAdsAndComp()
+	public void APaidAnswerGrantsStonesNoAdsWithoutAdsAndComp()
 	{
 		var g = new Game();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", g.Dir);	// the player runs in this process
@@ -36,7 +36,8 @@ public class ShopTests
 		try
 		{
 			Program.Run(new StringReader(string.Join("\n", "wait 5", "tap ShopBtn", "tap ShopStone1", "show StoneDig2",
-				"tap ShopNoAds", "wait 6", "tap ShopComp", "show ShopStone0", "show ShopComp", "show StoneDig4")));
+				"tap ShopNoAds", "wait 6", "tap ShopComp", "show ShopStone0", "show ShopComp", "show StoneDig4",
+				"tap CloseBtn", "tap StartBtn", "tap PlayBtn", "wait 5", "tap TapPoint", "wait 10", "show StateTxt")));
 		}
 		finally
 		{
@@ -49,6 +50,13 @@ public class ShopTests
 		Assert.Contains("collider=off", g.Show("ShopStone0"));
 		Assert.Contains("collider=off", g.Show("ShopComp"));
 		Assert.Contains("sprite=Num9", g.Show("StoneDig4"));
+		// After NoAds no banner, interstitial or rectangle comes with the game and its result.
+		string game = g.Output.Substring(g.Output.IndexOf("> tap CloseBtn"));
+		Assert.Contains("Step：00009", g.Show("StateTxt"));
+		Assert.DoesNotContain("banner: init", game);
+		Assert.DoesNotContain("interstitial: show", game);
+		Assert.DoesNotContain("rectangle: init", game);
+		Assert.DoesNotContain("Chartboost: show", game);
 		var p = g.Prefs;
 		Assert.Equal("99999", p["recStoneCnt"]);
 		Assert.Equal("true", p["setNoAdsFlag"]);
