@@ -24,24 +24,17 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ProductUnavailable,
-		PaymentDeclined,
-		UserCancelled,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
+		NoProductsAvailable
 	}
 
 	public class ProductDefinition
@@ -257,13 +250,6 @@ namespace UnityEngine.Purchasing
 		public void InitiatePurchase(string productId)
 		{
 			Product product = products.WithID(productId);
-			if (product == null)
-			{
-				Debug.Log("Store: purchase " + productId + " (unknown product)");
-				product = new Product(new ProductDefinition(productId, productId, ProductType.Consumable));
-				listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-				return;
-			}
 			if (!StoreStandIn.AnswerPaid)
 			{
 				Debug.Log("Store: purchase " + productId + " declined");
