@@ -1,7 +1,6 @@
 // Stand-in for the game's Unity scene file: lays out every object and serialized field the scripts
 // use, with blank sprites, silent clips, colliders on the buttons and the templates (prefabs).
 // Nothing runs while it lays out; Engine.Boot starts the scripts afterwards.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,10 +22,10 @@ static class Scene
 		return g;
 	}
 
-	static SpriteRenderer Rend(GameObject g, string sprite = null, bool enabled = true)
+	static SpriteRenderer Rend(GameObject g, bool enabled = true)
 	{
 		var r = g.AddComponent<SpriteRenderer>();
-		r.sprite = Sp(sprite ?? g.name);
+		r.sprite = Sp(g.name);
 		r.enabled = enabled;
 		return r;
 	}
@@ -36,7 +35,7 @@ static class Scene
 	static GameObject Pic(string name, GameObject parent, float x, float y, float z, bool enabled = true, bool active = true)
 	{
 		var g = Obj(name, parent, x, y, z, active);
-		Rend(g, null, enabled);
+		Rend(g, enabled);
 		return g;
 	}
 
@@ -417,7 +416,7 @@ static class Scene
 		var stepMng = step.AddComponent<GmStepMng>();
 		stepMng.Childs = new[] { Rend(Obj("StepFace", step)), Rend(Obj("StepSide", step, 0, -0.3f)) };
 		stepMng.Cover = Pic("StepCover", step, 0, 0, -0.01f);
-		stepMng.Stone = Rend(Obj("Stone", step, 0, 0.3f, -0.02f), null, false);
+		stepMng.Stone = Rend(Obj("Stone", step, 0, 0.3f, -0.02f), false);
 		stepMng.Board = Pic("Board", step, 0.5f, 0.5f, -0.02f, true, false);
 		stepMng.BoardText = Pic("BoardText", stepMng.Board, 0.5f, 0.5f, -0.03f);
 		stepMng.BoardTextSp = new[] { Sp("BoardNormal"), Sp("BoardHard"), Sp("BoardHardEnd") };
