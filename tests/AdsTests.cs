@@ -30,6 +30,12 @@ public class AdsTests
 		Assert.Equal(4, Count(g.Output, "SessionM: log action 1Day1Play"));
 		// StoneRate0 1: a stone on every Easy step but the first, eight a run before the miss.
 		Assert.Equal("32", g.Prefs["recStoneCnt"]);
+		// Without AdMob, the Japanese ratio table picks the interstitial network, and ADG shows the rest.
+		var adg = new Game().WithServer("JP", t => t.Replace("\"AndAdMobFlag\": \"True\"", "\"AndAdMobFlag\": \"False\"").Replace("\"AdGen\"", "\"imobile\""));
+		adg.Run(Plays(1));
+		Assert.Contains("ADG banner: init", adg.Output);
+		Assert.Contains("i-mobile: show", adg.Output);
+		Assert.Contains("ADG rectangle: init", adg.Output);
 	}
 
 	[Fact]
