@@ -5,6 +5,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 // Job 10: the shop. The store answers unpaid; only this test's own call makes it pay.
+[Collection("GmStageData")]	// the shop test runs the game in this process, which sets GmStageData
 public class ShopTests
 {
 	[Fact]
