@@ -171,13 +171,13 @@ static class Scene
 		startMng.MainMenu = mainMenu;
 		startMng.SelectMenu = selectMenu;
 
-		StartMenu Start(string name, GameObject parent, float x, float y, float z, int no = 0, float radius = 0)
+		StartMenu Start(string name, GameObject parent, float x, float y, float z, int no = 0, float radius = 0, GameObject owner = null)
 		{
 			var g = Pic(name, parent, x, y, z, false);
 			if (radius > 0) Circle(g, radius); else Box(g, 0.7f, 0.7f);
 			var m = g.AddComponent<StartMenu>();
 			m.no = no;
-			m.ParentObj = startScene;
+			m.ParentObj = owner ?? startScene;
 			m.sound = sound;
 			m.InstObj = new GameObject[0];
 			return m;
@@ -205,15 +205,10 @@ static class Scene
 		var slctBtns = new GameObject[DataMng.StageCnt];
 		for (int i = 0; i < slctBtns.Length; i++)
 		{
-			var g = Obj("SlctBtn" + i, selectMenu, -2.25f + 1.5f * (i % 4), 3 - 1.2f * (i / 4), 0);
-			Rend(g).material.color = new Color(1, 1, 1, 0);	// lit (alpha 1) when chosen
-			Circle(g, 0.4f);
-			var m = g.AddComponent<StartMenu>();
-			m.no = i;
-			m.ParentObj = startScene;
-			m.sound = sound;
-			m.InstObj = new GameObject[0];
-			slctBtns[i] = g;
+			slctBtns[i] = Start("SlctBtn" + i, selectMenu, -2.25f + 1.5f * (i % 4), 3 - 1.2f * (i / 4), 0, i, 0.4f).gameObject;
+			var r = slctBtns[i].GetComponent<SpriteRenderer>();
+			r.enabled = true;
+			r.material.color = new Color(1, 1, 1, 0);	// lit (alpha 1) when chosen
 		}
 		startMng.SelectNowBtn = slctBtns[0];
 		startMng.TitleTxt = Txt("SelectTitle", selectMenu, 0, 1, 0);
@@ -227,11 +222,7 @@ static class Scene
 		var unlock = Start("UnlockBtn", selectMenu, 0, -1.8f, -0.5f, 0, 0.45f);
 		unlock.InstObj = new[] { cmnObj };
 		unlock.gameObject.SetActive(false);
-		var lockObj = Obj("SlctLockBtn", selectMenu, 0, -1.8f, 0.5f);
-		Circle(lockObj, 0.3f);
-		var selectLock = lockObj.AddComponent<StartMenu>();
-		selectLock.ParentObj = startScene;
-		selectLock.sound = sound;
+		var selectLock = Start("SlctLockBtn", selectMenu, 0, -1.8f, 0.5f, 0, 0.3f);
 		selectLock.InstObj = new[] { unlock.gameObject, Box(Pic("UnlockShort", selectMenu, 0, -1.8f, -1, true, false), 1, 1),
 			Pic("UnlockPrice", selectMenu, 0, -2.4f, -0.5f, true, false) };
 		startMng.SelectLock = selectLock;
@@ -252,12 +243,12 @@ static class Scene
 			return m;
 		}
 
-		ModalMenu Menu(string name, GameObject parent, ModalMng modal, float x, float y, float z, bool circle = false)
+		ModalMenu Menu(string name, GameObject parent, GameObject owner, float x, float y, float z, bool circle = false)
 		{
 			var g = Pic(name, parent, x, y, z, false);
 			if (circle) Circle(g, 0.4f); else Box(g, 0.7f, 0.6f);
 			var m = g.AddComponent<ModalMenu>();
-			m.ParentObj = modal.gameObject;
+			m.ParentObj = owner;
 			m.sound = sound;
 			m.InstObj = new GameObject[0];
 			return m;
@@ -274,13 +265,13 @@ static class Scene
 		var lists = new GameObject[3][];
 		for (int k = 0; k < 3; k++)
 		{
-			chara.SlctBtns[k] = Menu("SlctBtn" + k, chara.gameObject, chara, -1.5f + 1.5f * k, 2.3f, -3).gameObject;
+			chara.SlctBtns[k] = Menu("SlctBtn" + k, chara.gameObject, chara.gameObject, -1.5f + 1.5f * k, 2.3f, -3).gameObject;
 			chara.SlctObjs[k] = Obj(kinds[k] + "List", chara.gameObject, 0, 0, -3, false);
 			lists[k] = new GameObject[counts[k]];
 			for (int i = 0; i < counts[k]; i++)
 			{
 				float x = -1.8f + 0.9f * (i % 5), y = 1.4f - 0.8f * (i / 5);
-				var m = Menu(kinds[k] + i, chara.SlctObjs[k], chara, x, y, -3);
+				var m = Menu(kinds[k] + i, chara.SlctObjs[k], chara.gameObject, x, y, -3);
 				m.GetComponent<SpriteRenderer>().enabled = true;
 				var img = Pic(kinds[k] + "Image", m.gameObject, x, y, -3.1f);
 				var lockMark = Pic("LockMark", m.gameObject, x, y, -3.2f, false);
@@ -294,17 +285,17 @@ static class Scene
 		chara.Colors = new GameObject[uiMng.Colors.Length];
 		for (int i = 0; i < chara.Colors.Length; i++)
 		{
-			var m = Menu("ColorBtn" + i, chara.gameObject, chara, -2.5f + 0.85f * (i % 6), -2 - 0.8f * (i / 6), -3);
+			var m = Menu("ColorBtn" + i, chara.gameObject, chara.gameObject, -2.5f + 0.85f * (i % 6), -2 - 0.8f * (i / 6), -3);
 			m.InstObj = new[] { cmnObj };
 			chara.Colors[i] = m.gameObject;
 		}
-		var colorUnlock = Menu("ColorUnlockBtn", chara.gameObject, chara, -0.375f, -2.4f, -3.5f);
+		var colorUnlock = Menu("ColorUnlockBtn", chara.gameObject, chara.gameObject, -0.375f, -2.4f, -3.5f);
 		colorUnlock.GetComponent<BoxCollider2D>().size = new Vector2(5.2f, 1.6f);
 		colorUnlock.InstObj = new[] { Box(Pic("ColorUnlockCover", colorUnlock.gameObject, -0.375f, -2.4f, -4, true, false), 5.2f, 1.6f) };
 		chara.UnlockBtn = colorUnlock.gameObject;
 		chara.UnlockText = Rend(Obj("UnlockText", colorUnlock.gameObject, -0.375f, -2.4f, -3.6f));
 		chara.UnlockTextSp = new[] { Sp("UnlockTextJp"), Sp("UnlockTextEn") };
-		var treasureBtn = Menu("TreasureBtn", chara.gameObject, chara, 2.4f, 3.5f, -3);
+		var treasureBtn = Menu("TreasureBtn", chara.gameObject, chara.gameObject, 2.4f, 3.5f, -3);
 		chara.TreasureBtn = treasureBtn.gameObject;
 
 		// The treasure modal template (TreasureMng on its root)
@@ -313,24 +304,16 @@ static class Scene
 		treasureMng.OpenBtns = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
-			var g = Pic("TreasureOpenBtn" + i, treasure, -1 + 2 * i, 0, -6);
-			Box(g, 1, 0.8f);
-			var m = g.AddComponent<ModalMenu>();
-			m.ParentObj = treasure;
-			m.sound = sound;
-			m.InstObj = new GameObject[0];
-			treasureMng.OpenBtns[i] = g;
+			var m = Menu("TreasureOpenBtn" + i, treasure, treasure, -1 + 2 * i, 0, -6);
+			m.GetComponent<SpriteRenderer>().enabled = true;
+			m.GetComponent<BoxCollider2D>().size = new Vector2(1, 0.8f);
+			treasureMng.OpenBtns[i] = m.gameObject;
 		}
 		treasureMng.GetItems = new SpriteRenderer[DataMng.Price[1] / DataMng.Price[0]];
 		for (int i = 0; i < treasureMng.GetItems.Length; i++)
 			treasureMng.GetItems[i] = Pic("GetItem" + i, treasure, -2.5f + i, 2, -6, false).GetComponent<SpriteRenderer>();
 		treasureMng.GetTxt = Txt("GetTxt", treasure, 0, 1, -6);
-		var treasureClose = Pic("CloseBtn", treasure, 2.5f, -4.6f, -6, false);
-		Box(treasureClose, 0.7f, 0.7f);
-		var closeMenu = treasureClose.AddComponent<StartMenu>();
-		closeMenu.ParentObj = treasure;
-		closeMenu.sound = sound;
-		closeMenu.InstObj = new GameObject[0];
+		Start("CloseBtn", treasure, 2.5f, -4.6f, -6, 0, 0, treasure);
 		Engine.MarkTemplate(treasure);
 		treasureBtn.InstObj = new[] { treasure, cmnObj };
 
@@ -343,7 +326,7 @@ static class Scene
 		for (int i = 0; i < products.Length; i++)
 		{
 			float x = -1.8f + 1.2f * (i % 4), y = 2 - 1.5f * (i / 4);
-			var m = Menu("Shop" + products[i], shop.gameObject, shop, x, y, -3, true);
+			var m = Menu("Shop" + products[i], shop.gameObject, shop.gameObject, x, y, -3, true);
 			m.GetComponent<SpriteRenderer>().enabled = true;
 			m.InstObj = new[] { Pic("ShopLight", m.gameObject, x, y, -3.1f, false) };
 			shop.ShopBtns[i] = m.gameObject;
@@ -367,8 +350,8 @@ static class Scene
 		help.HelpText0Sp = new[] { Sp("HelpText0Jp"), Sp("HelpText0En") };
 		help.HelpText1Sp = new[] { Sp("HelpText1Jp"), Sp("HelpText1En") };
 		help.HelpText2Sp = new[] { Sp("HelpText2Jp"), Sp("HelpText2En") };
-		help.HelpPageBtns = new[] { Menu("NextBtn", help.gameObject, help, 1.5f, -3.5f, -3).gameObject,
-			Menu("PrevBtn", help.gameObject, help, -1.5f, -3.5f, -3).gameObject };
+		help.HelpPageBtns = new[] { Menu("NextBtn", help.gameObject, help.gameObject, 1.5f, -3.5f, -3).gameObject,
+			Menu("PrevBtn", help.gameObject, help.gameObject, -1.5f, -3.5f, -3).gameObject };
 
 		// 3: settings
 		var setting = Modal(3, "SettingModal");
@@ -378,7 +361,7 @@ static class Scene
 		for (int i = 0; i < settingNames.Length; i++)
 		{
 			float x = i == 8 ? 0 : -1.2f + 2.4f * (i % 2), y = 2 - 1.2f * (i / 2);
-			var m = Menu(settingNames[i], setting.gameObject, setting, x, y, -3, true);
+			var m = Menu(settingNames[i], setting.gameObject, setting.gameObject, x, y, -3, true);
 			m.GetComponent<SpriteRenderer>().enabled = true;
 			m.InstObj = i < 4 ? new[] { Pic("SettingLight", m.gameObject, x, y, -3.1f, false), Pic("SettingOn", m.gameObject, x, y, -3.2f, false), soundObj }
 				: new[] { Pic("SettingLight", m.gameObject, x, y, -3.1f, false) };
