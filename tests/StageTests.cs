@@ -33,7 +33,8 @@ public class StageTests
 	{
 		var g = new Game().Seed("recStoneCnt=i:150");
 		g.Run("wait 5", "tap StartBtn", "tap SlctBtn2", "show UnlockShort", "tap UnlockBtn", "show UnlockBtn", "show PlayBtn",
-			"tap SlctBtn3", "show UnlockBtn", "show UnlockShort", "tap UnlockBtn", "tap UnlockShort");
+			"tap SlctBtn3", "show UnlockBtn", "show UnlockShort", "tap UnlockBtn", "tap UnlockShort",
+			"tap SlctBtn1", "tap PlayBtn", "wait 5", "show GameScene");
 		Assert.Contains("active=False", g.Shows("UnlockShort")[0]);
 		Assert.Contains("active=False", g.Shows("UnlockBtn")[0]);
 		Assert.Contains("collider=on", g.Show("PlayBtn"));
@@ -41,5 +42,7 @@ public class StageTests
 		Assert.Contains("active=True", g.Shows("UnlockShort")[1]);
 		Assert.Equal("50", g.Prefs["recStoneCnt"]);
 		Assert.Equal("True,True,True,False,False,False,False,False", g.Prefs["setStageOpen"]);
+		// Choosing an open stage after that lifts the lock's cover off Play.
+		Assert.Contains("active=True", g.Show("GameScene"));
 	}
 }

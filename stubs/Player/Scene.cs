@@ -218,13 +218,13 @@ static class Scene
 		var play = Start("PlayBtn", selectMenu, 0, -1.8f, 0);
 		play.InstObj = new[] { loadObj };
 		startMng.PlayBtn = play.gameObject;
-		// The lock: UnlockBtn in front of PlayBtn, and in front of it the cover shown while stones are short.
+		// The lock: UnlockBtn in front of PlayBtn; its children, the cover shown while stones are short (in front of it) and the price mark.
 		var unlock = Start("UnlockBtn", selectMenu, 0, -1.8f, -0.5f, 0, 0.45f);
 		unlock.InstObj = new[] { cmnObj };
 		unlock.gameObject.SetActive(false);
 		var selectLock = Start("SlctLockBtn", selectMenu, 0, -1.8f, 0.5f, 0, 0.3f);
-		selectLock.InstObj = new[] { unlock.gameObject, Box(Pic("UnlockShort", selectMenu, 0, -1.8f, -1, true, false), 1, 1),
-			Pic("UnlockPrice", selectMenu, 0, -2.4f, -0.5f, true, false) };
+		selectLock.InstObj = new[] { unlock.gameObject, Box(Pic("UnlockShort", unlock.gameObject, 0, -1.8f, -1, true, false), 1, 1),
+			Pic("UnlockPrice", unlock.gameObject, 0, -2.4f, -0.5f, true, false) };
 		startMng.SelectLock = selectLock;
 		Start("BackBtn", selectMenu, -2.5f, -3.5f, 0);
 
