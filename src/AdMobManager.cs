@@ -36,8 +36,8 @@ public class AdMobManager : MonoBehaviour
 	/// </summary>
 	public void RequestBanner()
 	{
-		//Androidの場合
-		string AdId = Android_Banner;
+		//iOSの場合はiOSのID、それ以外はAndroidのID
+		string AdId = Application.platform == RuntimePlatform.IPhonePlayer ? ios_Banner : Android_Banner;
 		
 		// Create a 320x50 banner at the bottom of the screen.
 		bannerView = new BannerView(AdId, AdSize.Banner, AdPosition.Bottom);
@@ -58,8 +58,8 @@ public class AdMobManager : MonoBehaviour
 	/// </summary>
 	public void RequestRect()
 	{
-		//Androidの場合
-		string AdId = Android_Rectangle;
+		//iOSの場合はiOSのID、それ以外はAndroidのID
+		string AdId = Application.platform == RuntimePlatform.IPhonePlayer ? ios_Rectangle : Android_Rectangle;
 		
 		// Create a medium rectangle at the bottom of the screen.
 		rectView = new BannerView(AdId, AdSize.MediumRectangle, AdPosition.Bottom);
@@ -158,8 +158,8 @@ public class AdMobManager : MonoBehaviour
 	/// </summary>
 	public void RequestInterstitial()
 	{
-		//Androidの場合
-		string AdId = Android_Interstitial;
+		//iOSの場合はiOSのID、それ以外はAndroidのID
+		string AdId = Application.platform == RuntimePlatform.IPhonePlayer ? ios_Interstitial : Android_Interstitial;
 		
 		if(is_close_interstitial){
 			interstitial.Destroy();

@@ -8,7 +8,7 @@ public class CameraSetting : MonoBehaviour {
 	
 	public static int targetWidth = 640;
 	public static float pixelsToUnits = 100;
-	public static float Ratio = ((float)Screen.width/(float)Screen.height);
+	public static float Ratio;
 	
 	private bool init;
 	
@@ -16,6 +16,7 @@ public class CameraSetting : MonoBehaviour {
 	void Awake () {
 		
 		init = false;
+		Ratio = ((float)Screen.width/(float)Screen.height);
 		
 		if(SystemInfo.deviceModel.Contains("iPad")){
 			targetWidth = 768;	// for iPad2

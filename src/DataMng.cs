@@ -286,9 +286,9 @@ public class DataMng : MonoBehaviour {
 				Debug.Log("LanguageSetting: " + Area);
 			} else if (w.isDone) {
 				var jsonData = Json.Deserialize(w.text) as Dictionary<string, object>;
-				// Indexing throws KeyNotFoundException if the reply lacks "country_code"; the null
-				// check only catches an explicit null value.
-				if ((string)jsonData["country_code"] != null) {
+				// A reply that is not an object, lacks "country_code" or holds no string there
+				// falls back to the clock offset.
+				if (jsonData != null && jsonData.ContainsKey("country_code") && jsonData["country_code"] as string != null) {
 					Area = (string)jsonData["country_code"];
 					Debug.Log("country_code: " + Area);
 				} else {
@@ -332,28 +332,35 @@ public class DataMng : MonoBehaviour {
 				Debug.Log("AdChecker Failed: " + w.error);
 			} else if (w.isDone) {
 				// The video table is cleared before the server values are read; if a key is
-				// missing the exception stops the coroutine and ShowAds is never called.
+				// missing or a value does not parse, the default video table is put back, the
+				// values not yet read keep their defaults and ShowAds still runs.
+				string[] videoDefault = CmnMng.VideoAdRatio;
 				CmnMng.VideoAdRatio = new string[10];
-				var jsonData = Json.Deserialize(w.text) as Dictionary<string, object>;
-				string os = string.Empty;
-				// The key prefix is fixed to "And", so only the Android entries of the reply are
-				// read.
-				os = "And";
-				CmnMng.AdMob = bool.Parse((string)jsonData[os + "AdMobFlag"]);
-				for (int i = 0; i < CmnMng.VideoAdRatio.Length; i++) {
-					if (Area == "JP") {
-						CmnMng.VideoAdRatio[i] = (string)jsonData[os + "VideoJp" + i];
-						CmnMng.InstAdRatio[i] = (string)jsonData[os + "InstJp" + i];
-					} else {
-						CmnMng.VideoAdRatio[i] = (string)jsonData[os + "VideoEn" + i];
+				try {
+					var jsonData = Json.Deserialize(w.text) as Dictionary<string, object>;
+					string os = string.Empty;
+					// The key prefix is fixed to "And", so only the Android entries of the reply are
+					// read.
+					os = "And";
+					CmnMng.AdMob = bool.Parse((string)jsonData[os + "AdMobFlag"]);
+					for (int i = 0; i < CmnMng.VideoAdRatio.Length; i++) {
+						if (Area == "JP") {
+							CmnMng.VideoAdRatio[i] = (string)jsonData[os + "VideoJp" + i];
+							CmnMng.InstAdRatio[i] = (string)jsonData[os + "InstJp" + i];
+						} else {
+							CmnMng.VideoAdRatio[i] = (string)jsonData[os + "VideoEn" + i];
+						}
 					}
+					for (int i = 0;i< stoneRate.Length;i++) {
+						stoneRate[i] = int.Parse((string)jsonData["StoneRate" + i]);
+					}
+					CmnMng.InstWaitCnt = int.Parse((string)jsonData["InstWaitCnt"]);
+					CmnMng.RewardStone = int.Parse((string)jsonData["RewardCnt"]);
+					CmnMng.RakutenFlag = bool.Parse((string)jsonData["RakutenFlag"]);
+				} catch (Exception e) {
+					Debug.Log("AdChecker Failed: " + e.Message);
+					CmnMng.VideoAdRatio = videoDefault;
 				}
-				for (int i = 0;i< stoneRate.Length;i++) {
-					stoneRate[i] = int.Parse((string)jsonData["StoneRate" + i]);
-				}
-				CmnMng.InstWaitCnt = int.Parse((string)jsonData["InstWaitCnt"]);
-				CmnMng.RewardStone = int.Parse((string)jsonData["RewardCnt"]);
-				CmnMng.RakutenFlag = bool.Parse((string)jsonData["RakutenFlag"]);
 			}
 		}
 

@@ -67,6 +67,7 @@ public class GmMng : MonoBehaviour {
 	public GameObject[]  ResultBallText;			// リザルトスクリーン用キャラオブジェクト	
 	public GameObject ResultReplayObj;		// リザルト動画オブジェクト
 	public GameObject ResultReplayImage;   // リザルト動画格納オブジェクト
+	private Texture2D replayTexture;       // リザルト動画の最終フレーム
 	private string Texturepath;                    // Texturepath
 
 	private void Awake(){
@@ -167,11 +168,11 @@ public class GmMng : MonoBehaviour {
 			// ステージ次のステップ登録
 			if( idx == 0 ) { oldObj = stepObj; } 
 			else { 
-				// Steps that share a row all attach to the same predecessor. The predecessor only
-				// moves on when the row number changes, so every step on a row becomes a possible
-				// next step.
+				// Steps that share a row all attach to the same predecessor. As in the Normal loop,
+				// the predecessor only moves on at the last step of a row, so every step on a row
+				// becomes a possible next step.
 				oldObj.GetComponent<GmStepMng>().NextSteps.Add(stepObj);
-				if(oldObj.GetComponent<GmStepMng>().No != stepObj.GetComponent<GmStepMng>().No){
+				if(idx < GmStageData.Easy.Length/2-1 && GmStageData.Easy[idx, 1] != GmStageData.Easy[idx+1, 1]){
 					oldObj = stepObj; 	
 				}
 			}
@@ -473,7 +474,7 @@ public class GmMng : MonoBehaviour {
 			else {
 					
 				// 下がる時間の半分でデフォルトへ
-				Chara.transform.position = Vector3.Lerp(CharaJumpPosi, CharaDefPosi, walkPer);
+				Chara.transform.position = Vector3.Lerp(CharaJumpPosi, CharaDefPosi, haarfPer - 1.0f);
 
 				// 通常時間の半分は経つのでタップ受付へ
 				touchFlag = true;
@@ -770,10 +771,12 @@ public class GmMng : MonoBehaviour {
 			if(CmnMng.FaceFlag) { Everyplay.FaceCamStopSession(); }	// フェイスカムも停止
 			Everyplay.StopRecording();
 
-			// 動画の最終フレームをオブジェクトに取り込む
+			// 前回の最終フレームを破棄してから、動画の最終フレームをオブジェクトに取り込む
+			if(replayTexture){ Destroy(ResultReplayImage.GetComponent<SpriteRenderer>().sprite); Destroy(replayTexture); }
 			Texture2D ScreenShot =  Functions.ReadTexture( Texturepath, 
 															Screen.width,
 															Screen.height);
+			replayTexture = ScreenShot;
 
 			// 上部をトリミング（3：2化し中央に来るようにする）
 			float trimHeight = (float)Screen.width/3f*2f;

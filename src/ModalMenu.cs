@@ -311,11 +311,11 @@ public class ModalMenu : MonoBehaviour {
 				// running.
 				platformStr = "Android";
 				if (CmnMng.Lang == "Japanese") {
-					// Only the Japanese subject is URL-escaped, because it contains non-ASCII
-					// text; the English subject is sent as is, spaces included.
+					// The Japanese subject is URL-escaped, because it contains non-ASCII text; the
+					// English one has its spaces escaped.
 					str = WWW.EscapeURL("天国への階段_" + platformStr + "_" + DataMng.AppVer);
 				} else {
-					str = "Stairway to Heaven_" + platformStr + "_" + DataMng.AppVer;
+					str = ("Stairway to Heaven_" + platformStr + "_" + DataMng.AppVer).Replace(" ", "%20");
 				}
 				Application.OpenURL("mailto:support@studio.example?subject="+ str);
 			}
@@ -346,10 +346,6 @@ public class ModalMenu : MonoBehaviour {
 					iTween.ColorTo (gameObject, iTween.Hash ("r", 0.6, "g", 0.6, "b", 0.6, "time", 0));
 					gameObject.GetComponent <BoxCollider2D>().enabled = true;
 				}
-				// This re-enables the collider for every unlocked body, including the currently
-				// selected one, which undoes the disable set just above; the eye and parts
-				// branches have no such line.
-				gameObject.GetComponent <BoxCollider2D>().enabled = true;
 				gameObject.GetComponent <SpriteRenderer> ().enabled = true;
 				InstObj [1].GetComponent <SpriteRenderer> ().enabled = false;
 			} else {

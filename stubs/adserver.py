@@ -4,7 +4,7 @@
 Usage: python3 stubs/adserver.py PORT [PROPERTY_JSON]
 Listens on 127.0.0.1:PORT. Start the game with HTTP_PROXY=http://127.0.0.1:PORT and its requests
 come here: a path ending in ipcheck.php gets the country code named by the setting ADSERVER_COUNTRY
-(default JP); one ending in Property.php gets the ad settings in PROPERTY_JSON (default
+(default JP; when it is empty, a reply without the code); one ending in Property.php gets the ad settings in PROPERTY_JSON (default
 stubs/adserver/Property.json). Anything else is 404.
 """
 import http.server
@@ -20,7 +20,8 @@ class Handler(http.server.BaseHTTPRequestHandler):
     def do_GET(self):
         path = self.path.split("?")[0]
         if path.endswith("ipcheck.php"):
-            body = json.dumps({"country_code": os.environ.get("ADSERVER_COUNTRY", "JP")}).encode()
+            country = os.environ.get("ADSERVER_COUNTRY", "JP")
+            body = json.dumps({"country_code": country} if country else {}).encode()
         elif path.endswith("Property.php"):
             with open(prop, "rb") as f:
                 body = f.read()

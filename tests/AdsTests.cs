@@ -36,6 +36,15 @@ public class AdsTests
 		Assert.Contains("ADG banner: init", adg.Output);
 		Assert.Contains("i-mobile: show", adg.Output);
 		Assert.Contains("ADG rectangle: init", adg.Output);
+		// A country reply without the code, or settings without one key, still open the start screen.
+		var noCode = new Game().WithServer("");
+		noCode.Run("wait 5", "show StartBtn");
+		Assert.Contains("AdMob banner: load", noCode.Output);
+		Assert.Contains("StartBtn: active=True", noCode.Output);
+		var noKey = new Game().WithServer("JP", t => t.Replace("\"AndVideoJp3\": \"SmaAd\",", ""));
+		noKey.Run("wait 5", "tap FreeStoneBtn", "wait 3", "show StartBtn");
+		Assert.Contains("StartBtn: active=True", noKey.Output);
+		Assert.Equal("3", noKey.Prefs["recStoneCnt"]);
 	}
 
 	[Fact]
