@@ -463,21 +463,21 @@ public class CmnMng : MonoBehaviour
     private void imobileInit()
     {
         FullScreenReady = false;
-        string imobileFI = string.Empty;
+        string imobileMediaId = string.Empty;
         // Registers this GameObject by name so the plugin's messages reach the imobileSdkAds*
         // methods below; renaming the object breaks those callbacks.
         IMobileSdkAdsUnityPlugin.addObserver(gameObject.name);
         if (Application.platform == RuntimePlatform.Android)
         {
-            imobileFI = "YOUR_IMOBILE_ANDROID_MEDIA_ID";
+            imobileMediaId = "YOUR_IMOBILE_ANDROID_MEDIA_ID";
             imobileFullScreen = "YOUR_IMOBILE_ANDROID_SPOT_ID";
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            imobileFI = "YOUR_IMOBILE_IOS_MEDIA_ID";
+            imobileMediaId = "YOUR_IMOBILE_IOS_MEDIA_ID";
             imobileFullScreen = "YOUR_IMOBILE_IOS_SPOT_ID";
         }
-        IMobileSdkAdsUnityPlugin.registerFullScreen("YOUR_IMOBILE_PUBLISHER_ID", imobileFI, imobileFullScreen);
+        IMobileSdkAdsUnityPlugin.registerFullScreen("YOUR_IMOBILE_PUBLISHER_ID", imobileMediaId, imobileFullScreen);
         IMobileSdkAdsUnityPlugin.start(imobileFullScreen);
         
     }

@@ -269,8 +269,8 @@ public class DataMng : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 			// Only whole hours are compared: +9 is UTC+9, and -15 is the same offset when local
 			// time has passed midnight and UTC hasn't (e.g. 01:00 local, 16:00 UTC).
-			int Time = DateTime.Now.Hour - DateTime.UtcNow.Hour;
-			if (Time == 9 || Time == -15) {
+			int hourDiff = DateTime.Now.Hour - DateTime.UtcNow.Hour;
+			if (hourDiff == 9 || hourDiff == -15) {
 				Area = "JP";
 			}
 			Debug.Log("NetworkReachability.NotReachable LanguageSetting: " + Area);
@@ -279,8 +279,8 @@ public class DataMng : MonoBehaviour {
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW(w, 4.0f));
 			if (w.error != null) {
 				yield return new WaitForSeconds(0.5f);
-				int Time = DateTime.Now.Hour - DateTime.UtcNow.Hour;
-				if (Time == 9 || Time == -15) {
+				int hourDiff = DateTime.Now.Hour - DateTime.UtcNow.Hour;
+				if (hourDiff == 9 || hourDiff == -15) {
 					Area = "JP";
 				}
 				Debug.Log("LanguageSetting: " + Area);
@@ -292,15 +292,15 @@ public class DataMng : MonoBehaviour {
 					Area = (string)jsonData["country_code"];
 					Debug.Log("country_code: " + Area);
 				} else {
-					int Time = DateTime.Now.Hour - DateTime.UtcNow.Hour;
-					if (Time == 9 || Time == -15) {
+					int hourDiff = DateTime.Now.Hour - DateTime.UtcNow.Hour;
+					if (hourDiff == 9 || hourDiff == -15) {
 						Area = "JP";
 					}
 					Debug.Log("LanguageSetting: " + Area);
 				}
 			} else {
-				int Time = DateTime.Now.Hour - DateTime.UtcNow.Hour;
-				if (Time == 9 || Time == -15) {
+				int hourDiff = DateTime.Now.Hour - DateTime.UtcNow.Hour;
+				if (hourDiff == 9 || hourDiff == -15) {
 					Area = "JP";
 				}
 				Debug.Log("all else LanguageSetting: " + Area);

@@ -141,11 +141,11 @@ public class GmMng : MonoBehaviour {
 		Functions.DispNumber(0, 3, PerDigs, null, PerNums);
 		
 		// Z軸座標に段数 * 0.0001の値を加算することで段数で並び替え
-		float[] eachPoorY = new float[endCnt];
+		float[] eachRowZ = new float[endCnt];
 		// Each stair row gets a tiny z offset, 0.0001 per row, so rows sort by height. For
 		// example, row 30 gets z + 0.003. A row index of endCnt or more would fall outside this
 		// array.
-		for(int idx=0; idx < endCnt; idx++){ eachPoorY[idx] += 0.0001f*idx; }
+		for(int idx=0; idx < endCnt; idx++){ eachRowZ[idx] += 0.0001f*idx; }
 		
 		// ステージ生成まわり
 		GameObject oldObj = null;
@@ -159,7 +159,7 @@ public class GmMng : MonoBehaviour {
 			Vector3 stepPosi 				    = stage.transform.position;							   // ステージ起点移動用変数に初期位置代入
 			stepPosi.x 		   		   		   += moveCol*GmStageData.Easy[idx, 0];					   // X座標位置調整
 			stepPosi.y 		   		   		   += moveRow*GmStageData.Easy[idx, 1];					   // Y座標位置調整
-			stepPosi.z 		   		   		   += eachPoorY[GmStageData.Easy[idx, 1]];				   // Z座標に加算値を加える
+			stepPosi.z 		   		   		   += eachRowZ[GmStageData.Easy[idx, 1]];				   // Z座標に加算値を加える
 			stepObj.transform.position 			= stepPosi;											   // オブジェクトを実際に移動
 			stepObj.GetComponent<GmStepMng>().No= GmStageData.Easy[idx, 1]; 						   // 段数を入れておく
 			stepObj.GetComponent<GmStepMng>().Lv= 0; 										           // レベル入れておく
@@ -211,7 +211,7 @@ public class GmMng : MonoBehaviour {
 			}
 		}
 
-		GameObject bodyObj = null;
+		GameObject branchObj = null;
 		// Normal steps continue from oldObj, the last Easy anchor, so the Easy path leads straight
 		// into the Normal path.
 		for(int idx = 0; idx < GmStageData.Normal.Length/2; idx++){
@@ -222,7 +222,7 @@ public class GmMng : MonoBehaviour {
 			Vector3 stepPosi 				    = stage.transform.position;							   // ステージ起点移動用変数に初期位置代入
 			stepPosi.x 		   		   		   += moveCol*GmStageData.Normal[idx, 0];				   // X座標位置調整
 			stepPosi.y 		   		   		   += moveRow*GmStageData.Normal[idx, 1];				   // Y座標位置調整
-			stepPosi.z 		   		   		   += eachPoorY[GmStageData.Normal[idx, 1]];			   // Z座標に加算値を加える
+			stepPosi.z 		   		   		   += eachRowZ[GmStageData.Normal[idx, 1]];			   // Z座標に加算値を加える
 			stepObj.transform.position 			= stepPosi;											   // オブジェクトを実際に移動
 			stepObj.GetComponent<GmStepMng>().No= GmStageData.Normal[idx, 1]; 						   // 段数を入れておく
 			stepObj.GetComponent<GmStepMng>().Lv= 1; 										           // レベル入れておく
@@ -248,8 +248,8 @@ public class GmMng : MonoBehaviour {
 					stepObj.GetComponent<GmStepMng>().BoardText.transform.localScale = rotator;
 				}
 				// Remembers the Normal step on the row where Hard begins. The Hard loop attaches
-				// its first step here, so Hard[0,1] must match a Normal row or bodyObj stays null.
-				bodyObj = stepObj;
+				// its first step here, so Hard[0,1] must match a Normal row or branchObj stays null.
+				branchObj = stepObj;
 			}
 
 			//ボード変更点2
@@ -292,14 +292,14 @@ public class GmMng : MonoBehaviour {
 			Vector3 stepPosi 				    = stage.transform.position;							   // ステージ起点移動用変数に初期位置代入
 			stepPosi.x 		   		   		   += moveCol*GmStageData.Hard[idx, 0];				       // X座標位置調整
 			stepPosi.y 		   		   		   += moveRow*GmStageData.Hard[idx, 1];				       // Y座標位置調整
-			stepPosi.z 		   		   		   += eachPoorY[GmStageData.Hard[idx, 1]];			       // Z座標に加算値を加える
+			stepPosi.z 		   		   		   += eachRowZ[GmStageData.Hard[idx, 1]];			       // Z座標に加算値を加える
 			stepObj.transform.position 			= stepPosi;											   // オブジェクトを実際に移動
 			stepObj.GetComponent<GmStepMng>().No= GmStageData.Hard[idx, 1]; 						   // 段数を入れておく
 			stepObj.GetComponent<GmStepMng>().Lv= 2; 										           // レベル入れておく
 
 
 			// ステージ次のステップを登録
-			if( idx == 0 ) { bodyObj.GetComponent<GmStepMng>().NextSteps.Add(stepObj); oldObj = stepObj; } 
+			if( idx == 0 ) { branchObj.GetComponent<GmStepMng>().NextSteps.Add(stepObj); oldObj = stepObj; } 
 			else { 
 				oldObj.GetComponent<GmStepMng>().NextSteps.Add(stepObj);
 				if(idx < GmStageData.Hard.Length/2-1 && GmStageData.Hard[idx, 1] != GmStageData.Hard[idx+1, 1]){
@@ -461,20 +461,20 @@ public class GmMng : MonoBehaviour {
 			Background.transform.position = new Vector3( 0f, -33.28f*BackPerPosi, 0f);  // ゲームオブジェクト位置を調整
 
 			// キャラクタ移動
-			float haarfPer  = elapsedTime/((float)Music.MusicTimeUnit*2.0f);
+			float halfPer   = elapsedTime/((float)Music.MusicTimeUnit*2.0f);
 			float walkPer   = elapsedTime/((float)Music.MusicTimeUnit*4.0f);
 			// For the first two units, the character rises toward the jump position. After that it
 			// falls back, and taps are accepted only in that second half.
 			if(elapsedTime < (float)Music.MusicTimeUnit*2) {
 					
 				// 上がる時間で上限にいく
-				Chara.transform.position = Vector3.Lerp(CharaDefPosi, CharaJumpPosi, haarfPer);
+				Chara.transform.position = Vector3.Lerp(CharaDefPosi, CharaJumpPosi, halfPer);
 
 			}
 			else {
 					
 				// 下がる時間の半分でデフォルトへ
-				Chara.transform.position = Vector3.Lerp(CharaJumpPosi, CharaDefPosi, haarfPer - 1.0f);
+				Chara.transform.position = Vector3.Lerp(CharaJumpPosi, CharaDefPosi, halfPer - 1.0f);
 
 				// 通常時間の半分は経つのでタップ受付へ
 				touchFlag = true;
@@ -554,11 +554,11 @@ public class GmMng : MonoBehaviour {
 
 		if(clear) {
 			// クリア時は動かす
-			float Time = 1.5f;
+			float clearTime = 1.5f;
 			SoundMng.gameClear.Play();
-			iTween.MoveTo(Chara, iTween.Hash("y", UiMng.scrnHeight, "time", Time, "oncompletetarget", this.gameObject, "oncomplete", "MoveToResult", "easeType", "linear"));
-			iTween.ColorTo(Chara, iTween.Hash("a", 0, "time", Time, "easeType", "linear"));						 // 透過
-			iTween.ScaleTo(Chara, iTween.Hash("x", 0.2, "y", 0.2, "time", Time, "easeType", "linear"));			 // 縮めて
+			iTween.MoveTo(Chara, iTween.Hash("y", UiMng.scrnHeight, "time", clearTime, "oncompletetarget", this.gameObject, "oncomplete", "MoveToResult", "easeType", "linear"));
+			iTween.ColorTo(Chara, iTween.Hash("a", 0, "time", clearTime, "easeType", "linear"));						 // 透過
+			iTween.ScaleTo(Chara, iTween.Hash("x", 0.2, "y", 0.2, "time", clearTime, "easeType", "linear"));			 // 縮めて
 			ResultBack.enabled = false;
 		} else {
 			// ゲームオーバーの場合はそのまま
@@ -579,14 +579,14 @@ public class GmMng : MonoBehaviour {
 		ADGUnitySDK_BN.hideADG();
 
 		// リザルト画面に遷移
-		string Lv = "EASY"; string LvAr = "cyan"; 
-		if(stgLv == 1){ Lv="NORMAL"; LvAr="yellow"; } else if(stgLv == 2){ Lv="HARD"; LvAr="red"; }
+		string Lv = "EASY"; string LvColor = "cyan"; 
+		if(stgLv == 1){ Lv="NORMAL"; LvColor="yellow"; } else if(stgLv == 2){ Lv="HARD"; LvColor="red"; }
 		if(CmnMng.Lang == "Japanese"){
 			TitleTxt.text = DataMng.TitleJp[stgNo];
 		} else { 
 			TitleTxt.text = DataMng.TitleEn[stgNo];
 		}
-		StateTxt.text = "<color="+LvAr+">" + Lv+"</color>"+"\n"+"Step："+ stepScr.ToString("D5") + 
+		StateTxt.text = "<color="+LvColor+">" + Lv+"</color>"+"\n"+"Step："+ stepScr.ToString("D5") + 
 						  "\n"+"Turn："+ turnScr.ToString("D5") ;
 		
 		// データ更新（ステップ数）

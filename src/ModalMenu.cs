@@ -190,12 +190,12 @@ public class ModalMenu : MonoBehaviour {
 				// processFlag blocks every press and release on these buttons until whatever
 				// handles the opened chest, help page or treasure clears it.
 				CmnMng.processFlag = true;
-				GameObject helpObj = Instantiate (InstObj[0]) as GameObject;
-				helpObj.transform.parent = ParentObj.transform;
+				GameObject treasureObj = Instantiate (InstObj[0]) as GameObject;
+				treasureObj.transform.parent = ParentObj.transform;
 				TreasureMng.OriginBtn = gameObject;
-				helpObj.GetComponent <TreasureMng>().modalMng = ParentObj.GetComponent <ModalMng>();
-				helpObj.GetComponent <TreasureMng>().dataMng = InstObj[1].GetComponent <DataMng>();
-				helpObj.GetComponent <TreasureMng>().uiMng = InstObj[1].GetComponent <UiMng>();
+				treasureObj.GetComponent <TreasureMng>().modalMng = ParentObj.GetComponent <ModalMng>();
+				treasureObj.GetComponent <TreasureMng>().dataMng = InstObj[1].GetComponent <DataMng>();
+				treasureObj.GetComponent <TreasureMng>().uiMng = InstObj[1].GetComponent <UiMng>();
 				gameObject.SetActive (false);
 			}
 			//--------- 課金ショップボタン
