@@ -19,7 +19,7 @@ public class CharaMng : MonoBehaviour
 			}
 			
 			if(col.GetComponent<GmStepMng>().changeFlag){
-				GmMng.stgLv = (int)col.GetComponent<GmStepMng>().Lv;
+				GmMng.stgLv = col.GetComponent<GmStepMng>().Lv;
 			}
 			GmMng.stepScr++;
 		}

@@ -398,7 +398,7 @@ public class CmnMng : MonoBehaviour
         }
         else
         {
-            scale = (float)BanaWidth / 320f;
+            scale = BanaWidth / 320f;
         }
 
         BanaShow = false;

@@ -105,11 +105,11 @@ public class GmMenu : MonoBehaviour
 		if(CmnMng.Lang == "Japanese"){
 			string tempTitle = DataMng.TitleJp[GmMng.stgNo].Replace("\n<size=18>", string.Empty);
 			tempTitle = tempTitle.Replace("</size>", string.Empty);
-			message = "【天國への階段】｢" + tempTitle + "｣ " + LevelText[(int)GmMng.stgLv] + "をプレイ！";
+			message = "【天國への階段】｢" + tempTitle + "｣ " + LevelText[GmMng.stgLv] + "をプレイ！";
 		}else{
 			string tempTitle = DataMng.TitleEn[GmMng.stgNo].Replace("\n<size=18>", " ");
 			tempTitle = tempTitle.Replace("</size>", string.Empty);
-			message = "Played \"" + tempTitle + "\" " + LevelText[(int)GmMng.stgLv] + " Level! ";
+			message = "Played \"" + tempTitle + "\" " + LevelText[GmMng.stgLv] + " Level! ";
 		}
 		
 		message += "Step:" + GmMng.stepScr

@@ -107,7 +107,7 @@ public class GmMng : MonoBehaviour {
 		PerDigObj.transform.position = PerDigObjDef;
 		
 		// ステージを生成
-		stage 			  = Instantiate(Stage) as GameObject;		// ステージオブジェクトを作成
+		stage 			  = Instantiate(Stage);		// ステージオブジェクトを作成
 		stage.transform.parent = this.gameObject.transform;			// MangerObjectの子オブジェクトに設定
 		stage.transform.position = UiMng.GmStagePosi;				// ステージ初期位置
 		Background.transform.position = UiMng.BackgroundPosi;				// BG位置調整
@@ -154,7 +154,7 @@ public class GmMng : MonoBehaviour {
 		for(int idx = 0; idx < GmStageData.Easy.Length/2; idx++){
 			
 			// ステップオブジェクトを生成
-			GameObject stepObj 					= Instantiate(Step) as GameObject;					   // Stepを生成
+			GameObject stepObj 					= Instantiate(Step);					   // Stepを生成
 			stepObj.transform.parent			= stageChild[0].transform;							   // 子要素に追加
 			Vector3 stepPosi 				    = stage.transform.position;							   // ステージ起点移動用変数に初期位置代入
 			stepPosi.x 		   		   		   += moveCol*GmStageData.Easy[idx, 0];					   // X座標位置調整
@@ -217,7 +217,7 @@ public class GmMng : MonoBehaviour {
 		for(int idx = 0; idx < GmStageData.Normal.Length/2; idx++){
 
 			// ステップオブジェクトを生成
-			GameObject stepObj 					= Instantiate(Step) as GameObject;					   // Stepを生成
+			GameObject stepObj 					= Instantiate(Step);					   // Stepを生成
 			stepObj.transform.parent			= stageChild[1].transform;							   // 子要素に追加
 			Vector3 stepPosi 				    = stage.transform.position;							   // ステージ起点移動用変数に初期位置代入
 			stepPosi.x 		   		   		   += moveCol*GmStageData.Normal[idx, 0];				   // X座標位置調整
@@ -287,7 +287,7 @@ public class GmMng : MonoBehaviour {
 		for(int idx = 0; idx < GmStageData.Hard.Length/2; idx++){
 
 			// ステップオブジェクトを生成
-			GameObject stepObj 					= Instantiate(Step) as GameObject;					   // Stepを生成
+			GameObject stepObj 					= Instantiate(Step);					   // Stepを生成
 			stepObj.transform.parent			= stageChild[2].transform;							   // 子要素に追加
 			Vector3 stepPosi 				    = stage.transform.position;							   // ステージ起点移動用変数に初期位置代入
 			stepPosi.x 		   		   		   += moveCol*GmStageData.Hard[idx, 0];				       // X座標位置調整
@@ -530,7 +530,7 @@ public class GmMng : MonoBehaviour {
 					
 			// タップ跡オブジェクトを表示
 			if( tapObj || tapObj != null){ Destroy(tapObj); } 
-			tapObj = Instantiate(TapObj) as GameObject;					// タップオブジェクトを作成
+			tapObj = Instantiate(TapObj);					// タップオブジェクトを作成
 			tapObj.transform.parent = this.gameObject.transform;		// MangerObjectの子オブジェクトに設定
 			Vector3 mousePosi = Camera.main.ScreenToWorldPoint(Input.mousePosition); // クリックした位置を取得
 			tapObj.transform.position = new Vector3(mousePosi.x, mousePosi.y, -3f);  // タップオブジェクト位置

@@ -190,7 +190,7 @@ public class ModalMenu : MonoBehaviour {
 				// processFlag blocks every press and release on these buttons until whatever
 				// handles the opened chest, help page or treasure clears it.
 				CmnMng.processFlag = true;
-				GameObject treasureObj = Instantiate (InstObj[0]) as GameObject;
+				GameObject treasureObj = Instantiate (InstObj[0]);
 				treasureObj.transform.parent = ParentObj.transform;
 				TreasureMng.OriginBtn = gameObject;
 				treasureObj.GetComponent <TreasureMng>().modalMng = ParentObj.GetComponent <ModalMng>();

@@ -79,7 +79,7 @@ public class StartMenu : MonoBehaviour {
 
 	void OnMouseUp () {
 		CmnMng.tapPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		CmnMng.collider2d = Physics2D.OverlapPoint((Vector2)CmnMng.tapPoint);
+		CmnMng.collider2d = Physics2D.OverlapPoint(CmnMng.tapPoint);
 
         if(name.IndexOf("SlctBtn") != -1) {
             clickFlag = false;
