@@ -503,9 +503,6 @@ public class CmnMng : MonoBehaviour
     void imobileSdkAdsSpotDidFail(string spotIdAndFailReason)
     {
         Debug.Log("imobileSdkAdsSpotDidFail FailReason: " + spotIdAndFailReason);
-
-        // "," [0] is the char ',' so this uses the char overload of Split.
-        string[] str = spotIdAndFailReason.Split(","[0]);
     }
 
     private IEnumerator RakutenCtr()

@@ -338,10 +338,9 @@ public class DataMng : MonoBehaviour {
 				CmnMng.VideoAdRatio = new string[10];
 				try {
 					var jsonData = Json.Deserialize(w.text) as Dictionary<string, object>;
-					string os = string.Empty;
 					// The key prefix is fixed to "And", so only the Android entries of the reply are
 					// read.
-					os = "And";
+					string os = "And";
 					CmnMng.AdMob = bool.Parse((string)jsonData[os + "AdMobFlag"]);
 					for (int i = 0; i < CmnMng.VideoAdRatio.Length; i++) {
 						if (Area == "JP") {

@@ -306,10 +306,9 @@ public class ModalMenu : MonoBehaviour {
 			//--------- 設定ユーザサポートボタン
 			if (name == "SettingSupport") {
 				string	str = string.Empty;
-				string	platformStr = string.Empty;
 				// The platform part of the mail subject is always "Android", whatever device is
 				// running.
-				platformStr = "Android";
+				string	platformStr = "Android";
 				if (CmnMng.Lang == "Japanese") {
 					// The Japanese subject is URL-escaped, because it contains non-ASCII text; the
 					// English one has its spaces escaped.
