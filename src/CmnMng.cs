@@ -138,13 +138,13 @@ public class CmnMng : MonoBehaviour
             "f","g","h","j","k","l",
             "z","x","c","v","b","n","m"};
 
-        // The integer overload of Random.Range excludes the upper bound, so 0..25 covers all 26
-        // entries of str.
-        string s0 = str[UnityEngine.Random.Range(0, 26)];
-        string s1 = str[UnityEngine.Random.Range(0, 26)];
-        string s2 = str[UnityEngine.Random.Range(0, 26)];
-        string s3 = str[UnityEngine.Random.Range(0, 26)];
-        string s4 = str[UnityEngine.Random.Range(0, 26)];
+        // The integer overload of Random.Range excludes the upper bound, so this covers every
+        // entry of str.
+        string s0 = str[UnityEngine.Random.Range(0, str.Length)];
+        string s1 = str[UnityEngine.Random.Range(0, str.Length)];
+        string s2 = str[UnityEngine.Random.Range(0, str.Length)];
+        string s3 = str[UnityEngine.Random.Range(0, str.Length)];
+        string s4 = str[UnityEngine.Random.Range(0, str.Length)];
 
         // Range 10000000..99999999 keeps the number at exactly eight digits, so the ID length is
         // fixed.

@@ -709,7 +709,7 @@ public class GmMng : MonoBehaviour {
 
 					// The interstitial network is picked from a 10-slot ratio table, so each slot
 					// stands for a 10% share.
-					int Rnd = UnityEngine.Random.Range(0, 10); // 0～9までの数
+					int Rnd = UnityEngine.Random.Range(0, CmnMng.InstAdRatio.Length); // 0～9までの数
 					if(CmnMng.InstAdRatio[Rnd] == "AdGen"){
 
 						// AdGenの場合
@@ -784,7 +784,7 @@ public class GmMng : MonoBehaviour {
 			ResultReplayImage.GetComponent<SpriteRenderer>().sprite = Sprite.Create( ScreenShot,
 													new Rect( 0, diff, Screen.width, trimHeight),
 													new Vector2(0.5f,0.5f),
-													100 
+													CameraSetting.pixelsToUnits
 			);
 		
 			// スケール調整

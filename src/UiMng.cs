@@ -52,11 +52,11 @@ public class UiMng : MonoBehaviour {
 	}
 
 	public void Init() {
-		// Scales by the shorter screen side; dividing by 100 assumes 100 pixels per world unit, so
-		// the results are half-extents in world units.
+		// Scales by the shorter screen side; dividing by pixelsToUnits turns pixels into world
+		// units, so the results are half-extents in world units.
 		float fixedScale = Mathf.Min(Screen.width, Screen.height) / (CameraSetting.targetWidth / 2.0f);
-		scrnWidth = Screen.width / fixedScale / 100.0f;
-		scrnHeight = Screen.height / fixedScale / 100.0f;
+		scrnWidth = Screen.width / fixedScale / CameraSetting.pixelsToUnits;
+		scrnHeight = Screen.height / fixedScale / CameraSetting.pixelsToUnits;
 		UiCtr();
 	}
 
