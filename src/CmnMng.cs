@@ -148,9 +148,9 @@ public class CmnMng : MonoBehaviour
 
         // Range 10000000..99999999 keeps the number at exactly eight digits, so the ID length is
         // fixed.
-        int n6 = UnityEngine.Random.Range(10000000, 100000000);
+        int num = UnityEngine.Random.Range(10000000, 100000000);
 
-        UUIDmock = s0 + s1 + s2 + s3 + s4 + n6;
+        UUIDmock = s0 + s1 + s2 + s3 + s4 + num;
 
         //Save
         PlayerPrefs.SetString("setUUIDmock", UUIDmock);

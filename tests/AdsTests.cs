@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Jobs 15 and 16: the ads with and without the studio server (none after NoAds: ShopTests), and
+// The ads with and without the studio server (none after NoAds: ShopTests), and
 // quitting with the back key.
 public class AdsTests
 {

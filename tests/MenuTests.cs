@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 13 and 14: free stones from a reward video, and the main menu's links.
+// Free stones from a reward video, and the main menu's links.
 public class MenuTests
 {
 	[Fact]

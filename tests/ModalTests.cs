@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Jobs 8, 9, 11 and 12: the character editor, the treasure chests, help and settings.
+// The character editor, the treasure chests, help and settings.
 public class ModalTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Jobs 5 and 6: the climb, its clear and miss, and the Normal and Hard branches.
+// The climb, its clear and miss, and the Normal and Hard branches.
 [Collection("GmStageData")]	// reads GmStageData, which the in-process shop test's game also sets
 public class PlayTests
 {

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Job 7: the result screen's Replay, Share, Retry and Top.
+// The result screen's Replay, Share, Retry and Top.
 public class ResultTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Job 10: the shop. The store answers unpaid; only this test's own call makes it pay.
+// The shop. The store answers unpaid; only this test's own call makes it pay.
 [Collection("GmStageData")]	// the shop test runs the game in this process, which sets GmStageData
 public class ShopTests
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 3 and 4: the stage select and unlocking a stage.
+// The stage select and unlocking a stage.
 public class StageTests
 {
 	[Fact]

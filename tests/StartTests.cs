@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 1 and 2: the first launch and a launch with saved data.
+// The first launch and a launch with saved data.
 public class StartTests
 {
 	[Fact]
